@@ -1,0 +1,22 @@
+using UnityEngine;
+
+public class FlyCamera_Follow : MonoBehaviour
+{
+    [SerializeField]    private Transform targetPos;
+    [SerializeField]    private float rotSpeed;
+    [SerializeField]    private float movSpeed;
+    
+
+
+    void Start ()
+    {
+
+    }
+	
+	void Update ()
+    {
+        transform.position = Vector3.MoveTowards(transform.position, targetPos.position, Time.deltaTime * movSpeed );
+        // LerpUnclamped overshoots the target rotation when deltaTime * rotSpeed exceeds 1.
+        transform.rotation = Quaternion.LerpUnclamped(transform.rotation, targetPos.rotation, Time.deltaTime * rotSpeed );
+    }
+}
