@@ -91,7 +91,7 @@ public class Bomber : Enemy
         {
             // Each tick deals a twentieth of max health.
             GetDmg(maxHP / 20);
-            FlyGUI.init.Hit(_fire.transform.position + Vector3.up, maxHP / 20);
+            FlyGUI.init.Hit(_fire.transform.position + Vector3.up, maxHP / 20, false);
             yield return new WaitForSeconds(0.4f);
         }
 

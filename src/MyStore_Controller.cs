@@ -180,7 +180,7 @@ public class MyStore_Controller : MonoBehaviour
             Gifts[i].img.sprite = _g[i].myItem.icon;
             Gifts[i].anim.Play("GUI_Item_SuccesfulBuy");
 
-            if (_g[i].myItem.myMultiple == Item_Controller.BuyMultiple.ITEM)
+            if (_g[i].myItem.myMultiple == Item_Controller.MultipleSingle.MULTIPLE)
             {
                 Gifts[i].count.gameObject.SetActive(false);
                 Gifts[i].anim.Play("Show");

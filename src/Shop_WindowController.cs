@@ -1,0 +1,37 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Shop window header: the player's gold and money.
+/// </summary>
+public class Shop_WindowController : MonoBehaviour
+{
+    public static Shop_WindowController init;
+
+    [SerializeField] private Text goldCountTxt;
+    [SerializeField] private Text moneyCountTxt;
+
+    private void Awake()
+    {
+        init = this;
+    }
+
+    private void OnEnable()
+    {
+        UpdateData();
+    }
+
+    /// <summary>
+    /// Shows the current totals; does nothing before the save data is loaded.
+    /// </summary>
+    public void UpdateData()
+    {
+        if (FlyGUI.init == null || FlyGUI.init.myData == null)
+        {
+            return;
+        }
+
+        goldCountTxt.text = "x" + FlyGUI.init.myData.gold.ToString("0");
+        moneyCountTxt.text = "x" + FlyGUI.init.myData.money.ToString("0");
+    }
+}

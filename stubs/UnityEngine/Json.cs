@@ -1,0 +1,63 @@
+// Stand-in for Unity's JsonUtility: Unity's field rules (public fields and [SerializeField] ones
+// of [Serializable] types, enums as numbers), handed on to System.Text.Json.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Text.Json;
+using System.Text.Json.Serialization.Metadata;
+
+namespace UnityEngine
+{
+    public static class JsonUtility
+    {
+        static readonly JsonSerializerOptions options = Options(false), pretty = Options(true);
+
+        static JsonSerializerOptions Options(bool indented)
+        {
+            return new JsonSerializerOptions
+            {
+                WriteIndented = indented,
+                TypeInfoResolver = new DefaultJsonTypeInfoResolver { Modifiers = { UnityFields } }
+            };
+        }
+
+        public static string ToJson(object obj, bool prettyPrint = false)
+        {
+            return obj == null ? "" : JsonSerializer.Serialize(obj, obj.GetType(), prettyPrint ? pretty : options);
+        }
+
+        public static T FromJson<T>(string json) { return (T)FromJson(json, typeof(T)); }
+
+        public static object FromJson(string json, Type type)
+        {
+            return string.IsNullOrEmpty(json) ? null : JsonSerializer.Deserialize(json, type, options);
+        }
+
+        static void UnityFields(JsonTypeInfo info)
+        {
+            if (info.Kind != JsonTypeInfoKind.Object) return;
+            info.Properties.Clear();
+            if (!info.Type.IsValueType) info.CreateObject = () => Activator.CreateInstance(info.Type, true);
+            for (Type t = info.Type; t != null && t != typeof(object) && t != typeof(ValueType); t = t.BaseType)
+            {
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (f.IsNotSerialized || f.IsInitOnly || !Serializable(f.FieldType)) continue;
+                    if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
+                    JsonPropertyInfo p = info.CreateJsonPropertyInfo(f.FieldType, f.Name);
+                    p.Get = f.GetValue;
+                    p.Set = f.SetValue;
+                    info.Properties.Add(p);
+                }
+            }
+        }
+
+        static bool Serializable(Type t)
+        {
+            if (t.IsPrimitive || t.IsEnum || t == typeof(string)) return true;
+            if (t.IsArray) return t.GetArrayRank() == 1 && Serializable(t.GetElementType());
+            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Serializable(t.GetGenericArguments()[0]);
+            return !typeof(Object).IsAssignableFrom(t) && t.IsSerializable;
+        }
+    }
+}
