@@ -182,7 +182,7 @@ public class Bomber : Enemy
     IEnumerator HideModel(float _value)
     {
         yield return new WaitForSeconds(_value);
-        FastPoolManager.GetPool(100).FastDestroy(gameObject);
+        FastPoolManager.GetPool(id).FastDestroy(gameObject);
     }
 
     IEnumerator AttackAnimation()

@@ -374,6 +374,11 @@ public class FlyGUI : MonoBehaviour
     void CreateMissions()
     {
         myMissions = new Missions();
+        // Five empty, inactive quests, so every slot can be read before a mission is added.
+        for (int i = 0; i < myMissions.myQuests.Length; i++)
+        {
+            myMissions.myQuests[i] = new Quest();
+        }
     }
 
     void LoadGameSettings()

@@ -283,6 +283,7 @@ public class FlyGame_Controller : MonoBehaviour
             enemy.transform.position = points[p].transform.position;
             enemy.transform.rotation = points[p].transform.rotation;
             enemy.GetComponent<Enemy>().lookTOPath = true;
+            enemy.GetComponent<Enemy>().point = points[p].transform;
         }
         else
         {

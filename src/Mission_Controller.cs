@@ -100,7 +100,7 @@ public class Mission_Controller : MonoBehaviour
     {
         if (myMissions.myQuests[_id] != null)
         {
-            myMissions.myQuests[_id] = null;
+            myMissions.myQuests[_id] = new Quest();
             UpdateQuest(_id);
             Debug.Log("Quest: " + _id + " Removed");
         }

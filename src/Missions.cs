@@ -4,7 +4,7 @@ using UnityEngine;
 public class Missions
 {
     /// <summary>
-    /// Five quest slots per save; each slot starts null until filled or loaded.
+    /// Five quest slots per save; FlyGUI.CreateMissions fills them with empty, inactive quests.
     /// </summary>
     public Quest[] myQuests = new Quest[5];
 }
