@@ -52,7 +52,7 @@ namespace UnityEngine
             }
         }
 
-        public static void OpenURL(string url) { Console.WriteLine("OpenURL: " + url); }
+        public static void OpenURL(string url) { Debug.Log("OpenURL: " + url); }
     }
 
     public struct Touch
