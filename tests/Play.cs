@@ -19,13 +19,13 @@ static class Play
     }
 
     /// <summary>A new start of the game; fresh clears the save folder first.</summary>
-    public static void Start(bool fresh, bool allowStorage = true, bool autoPilot = false)
+    public static void Start(bool fresh, bool allowStorage = true)
     {
         Host.Unload();
         Errors.Clear();
         Log.Clear();
         if (fresh && Directory.Exists(SaveDir)) Directory.Delete(SaveDir, true);
-        Scene.Build(autoPilot);
+        Scene.Build();
         Run("wait 1.2");
         if (allowStorage) Run("click ok", "wait 3");
     }

@@ -114,7 +114,7 @@ public class RoundTests
     public void AutopilotHitsEveryEnemyForAHundredEveryTwoSeconds()
     {
         Play.StartWithPilot();
-        Play.Start(false, true, true);
+        Player.autoPilot = true;
         Play.Run("click Play", "wait 1");
         Enemy enemy = Object.FindObjectOfType<Enemy>();
         Assert.Equal(enemy.maxHP, enemy.hp);

@@ -115,8 +115,6 @@ namespace UnityEngine
 
         public AnimationClip GetClip(string clipName) { return clips.Find(c => c.name == clipName); }
 
-        public bool isPlaying { get { Advance(); return playing != null; } }
-
         public bool Play()
         {
             return clips.Count > 0 && Play(clips[0].name);
@@ -163,7 +161,6 @@ namespace UnityEngine
         public float duration = 1f;
         float startedAt = float.NegativeInfinity;
         public void Play() { startedAt = Time.time; }
-        public void Stop() { startedAt = float.NegativeInfinity; }
         public bool IsAlive(bool withChildren = true) { return Time.time < startedAt + duration; }
     }
 
@@ -174,7 +171,6 @@ namespace UnityEngine
 
     public class AudioSource : Behaviour
     {
-        public AudioClip clip;
         public bool isPlaying { get; private set; }
         public void Play() { isPlaying = true; }
         public void Stop() { isPlaying = false; }
@@ -204,7 +200,6 @@ namespace UnityEngine
         }
 
         public void SetFloat(string property, float value) { floats[property] = value; }
-        public float GetFloat(string property) { return floats.TryGetValue(property, out float v) ? v : 0f; }
     }
 
     public class Renderer : Component
@@ -226,7 +221,6 @@ namespace UnityEngine
     public static class QualitySettings
     {
         static int level;
-        public static int GetQualityLevel() { return level; }
         public static void SetQualityLevel(int index) { level = index; }
     }
 

@@ -47,15 +47,6 @@ namespace UnityEngine
             return (T)(Object)clone;
         }
 
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            T copy = Instantiate(original, null);
-            Transform tr = copy is Component c ? c.transform : (copy as GameObject).transform;
-            tr.position = position;
-            tr.rotation = rotation;
-            return copy;
-        }
-
         public static void Destroy(Object obj)
         {
             if (obj == null) return;
@@ -85,7 +76,6 @@ namespace UnityEngine
         internal readonly List<Component> components = new List<Component>();
         bool active = true;
         public string tag = "Untagged";
-        public int layer;
 
         public GameObject() : this("New Game Object") { }
 
@@ -100,10 +90,8 @@ namespace UnityEngine
         }
 
         public Transform transform { get { return (Transform)components[0]; } }
-        public GameObject gameObject { get { return this; } }
         public bool activeSelf { get { return active; } }
         public bool activeInHierarchy { get { return active && !isDestroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
-        public bool CompareTag(string t) { return tag == t; }
 
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
@@ -121,9 +109,9 @@ namespace UnityEngine
         public Component GetComponent(Type type) { return components.FirstOrDefault(c => type.IsInstanceOfType(c)); }
         public T GetComponent<T>() { return components.OfType<T>().FirstOrDefault(); }
         public T[] GetComponents<T>() { return components.OfType<T>().ToArray(); }
-        public T GetComponentInChildren<T>(bool includeInactive = false) { return transform.GetComponentInChildren<T>(includeInactive); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return transform.GetComponentsInChildren<T>(includeInactive); }
-        public T GetComponentInParent<T>() { return transform.GetComponentInParent<T>(); }
+        public T GetComponentInChildren<T>(bool includeInactive = false) { return transform.ChildComponent<T>(includeInactive); }
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return transform.ChildComponents<T>(includeInactive); }
+        public T GetComponentInParent<T>() { return transform.ParentComponent<T>(); }
 
         public void SetActive(bool value)
         {
@@ -171,14 +159,13 @@ namespace UnityEngine
         public Transform transform { get { return owner.transform; } }
         public string tag { get { return owner.tag; } set { owner.tag = value; } }
         public override string name { get { return owner.name; } set { owner.name = value; } }
-        public bool CompareTag(string t) { return owner.tag == t; }
 
         public Component GetComponent(Type type) { return owner.GetComponent(type); }
         public T GetComponent<T>() { return owner.GetComponent<T>(); }
         public T[] GetComponents<T>() { return owner.GetComponents<T>(); }
-        public T GetComponentInChildren<T>(bool includeInactive = false) { return transform.GetComponentInChildren<T>(includeInactive); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return transform.GetComponentsInChildren<T>(includeInactive); }
-        public T GetComponentInParent<T>() { return transform.GetComponentInParent<T>(); }
+        public T GetComponentInChildren<T>(bool includeInactive = false) { return transform.ChildComponent<T>(includeInactive); }
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return transform.ChildComponents<T>(includeInactive); }
+        public T GetComponentInParent<T>() { return transform.ParentComponent<T>(); }
     }
 
     public class Behaviour : Component
@@ -362,7 +349,7 @@ namespace UnityEngine
 
         static GameObject Copy(GameObject source, Dictionary<Object, Object> map, Transform parent)
         {
-            GameObject go = new GameObject(source.name) { tag = source.tag, layer = source.layer };
+            GameObject go = new GameObject(source.name) { tag = source.tag };
             go.SetActiveSilently(source.activeSelf);
             map[source] = go;
             map[source.transform] = go.transform;

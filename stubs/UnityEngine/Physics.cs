@@ -40,7 +40,6 @@ namespace UnityEngine
         public Vector3 normal;
         public float distance;
         public Collider collider;
-        public Transform transform { get { return collider == null ? null : collider.transform; } }
     }
 
     public struct ContactPoint
@@ -54,7 +53,6 @@ namespace UnityEngine
         public GameObject gameObject;
         public ContactPoint[] contacts;
         public Collider collider;
-        public Transform transform { get { return gameObject.transform; } }
     }
 
     public static class Physics

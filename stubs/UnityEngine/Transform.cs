@@ -110,13 +110,13 @@ namespace UnityEngine
             if (dir != Vector3.zero) rotation = Quaternion.LookRotation(dir);
         }
 
-        internal T GetComponentInChildren<T>(bool includeInactive)
+        internal T ChildComponent<T>(bool includeInactive)
         {
-            T[] all = GetComponentsInChildren<T>(includeInactive);
+            T[] all = ChildComponents<T>(includeInactive);
             return all.Length > 0 ? all[0] : default(T);
         }
 
-        internal T[] GetComponentsInChildren<T>(bool includeInactive)
+        internal T[] ChildComponents<T>(bool includeInactive)
         {
             List<T> found = new List<T>();
             Collect(this, found, includeInactive);
@@ -131,7 +131,7 @@ namespace UnityEngine
                 if (includeInactive || child.gameObject.activeSelf) Collect(child, found, includeInactive);
         }
 
-        internal T GetComponentInParent<T>()
+        internal T ParentComponent<T>()
         {
             for (Transform t = this; t != null; t = t.parentTr)
             {
