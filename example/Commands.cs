@@ -18,23 +18,45 @@ public static class Commands
     {
         string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
         if (words.Length == 0) return true;
+        try
+        {
+            if (!Dispatch(words, output)) return words[0] != "quit";
+        }
+        catch (Exception e)
+        {
+            // As Unity's event system does, a handler's exception is logged and the game goes on.
+            Debug.LogException(e);
+        }
+        Host.Frame(FrameTime);
+        return true;
+    }
+
+    /// <summary>Carries out a command; false when no frame follows it.</summary>
+    static bool Dispatch(string[] words, TextWriter output)
+    {
         switch (words[0])
         {
             case "click": Click(string.Join(" ", words.Skip(1)), output); break;
-            case "type": Find<InputField>(words[1]).text = string.Join(" ", words.Skip(2)); break;
+            case "type":
+                InputField field = Find<InputField>(words[1], output);
+                if (field != null) field.text = string.Join(" ", words.Skip(2));
+                break;
             case "axis": CrossPlatformInputManager.SetAxisValue(words[1], Number(words[2])); break;
             case "touch":
                 Input.touches = words.Length < 5 ? new Touch[0] : new[] { new Touch { position = new Vector2(Number(words[1]), Number(words[2])), deltaPosition = new Vector2(Number(words[3]), Number(words[4])) } };
                 break;
-            case "drag": Drag(Find<Draggable>(words[1]), Find<DropZone>(words[2])); break;
-            case "wait": Wait(Number(words[1])); return true;
+            case "drag":
+                Draggable card = Find<Draggable>(words[1], output);
+                DropZone zone = Find<DropZone>(words[2], output);
+                if (card != null && zone != null) Drag(card, zone);
+                break;
+            case "wait": Wait(Number(words[1])); return false;
             case "show":
                 foreach (Text t in UnityEngine.Object.FindObjectsOfType<Text>()) output.WriteLine(t.name + ": " + t.text);
-                return true;
+                return false;
             case "quit": return false;
-            default: output.WriteLine("Unknown command: " + words[0]); return true;
+            default: output.WriteLine("Unknown command: " + words[0]); return false;
         }
-        Host.Frame(FrameTime);
         return true;
     }
 
@@ -46,18 +68,19 @@ public static class Commands
     static float Number(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
 
     /// <summary>Finds an active object by name; a button also answers to its label.</summary>
-    static T Find<T>(string name) where T : Component
+    static T Find<T>(string name, TextWriter output) where T : Component
     {
         T found = UnityEngine.Object.FindObjectsOfType<T>().FirstOrDefault(c => c.name == name);
         if (found == null && typeof(T) == typeof(Button))
             found = UnityEngine.Object.FindObjectsOfType<T>().FirstOrDefault(c => c.GetComponentInChildren<Text>() is Text t && t.text == name);
+        if (found == null && typeof(T) != typeof(Button) && typeof(T) != typeof(Toggle)) output.WriteLine("Nothing called " + name);
         return found;
     }
 
     static void Click(string name, TextWriter output)
     {
-        Button button = Find<Button>(name);
-        Toggle toggle = Find<Toggle>(name);
+        Button button = Find<Button>(name, output);
+        Toggle toggle = Find<Toggle>(name, output);
         if (button != null && button.interactable) button.onClick.Invoke();
         else if (toggle != null && toggle.interactable)
         {

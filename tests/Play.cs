@@ -11,6 +11,11 @@ static class Play
 
     static Play()
     {
+        // The texts the tests read are the English ones, whatever the machine's language.
+        System.Globalization.CultureInfo.DefaultThreadCurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
+        System.Globalization.CultureInfo.DefaultThreadCurrentUICulture = System.Globalization.CultureInfo.InvariantCulture;
+        System.Globalization.CultureInfo.CurrentUICulture = System.Globalization.CultureInfo.InvariantCulture;
+        System.Globalization.CultureInfo.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
         Application.logMessageReceived += (text, stack, type) =>
         {
             Log.Add(text);
