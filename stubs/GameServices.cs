@@ -7,8 +7,6 @@ using UnityEngine;
 
 public enum UM_ConnectionState
 {
-    UNDEFINED,
-    CONNECTING,
     CONNECTED,
     DISCONNECTED
 }
@@ -45,13 +43,6 @@ public class UM_Error
 public class UM_Leaderboard
 {
     private readonly List<(long score, DateTime time)> submissions = new List<(long, DateTime)>();
-
-    public string Id { get; }
-
-    public UM_Leaderboard(string id)
-    {
-        Id = id;
-    }
 
     internal void Add(long score)
     {
@@ -127,7 +118,7 @@ public class UM_GameServiceManager
         {
             if (!boards.TryGetValue(leaderboardId, out UM_Leaderboard board))
             {
-                board = new UM_Leaderboard(leaderboardId);
+                board = new UM_Leaderboard();
                 boards[leaderboardId] = board;
             }
             board.Add(score);

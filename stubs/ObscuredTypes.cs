@@ -15,17 +15,17 @@ namespace CodeStage.AntiCheat.ObscuredTypes
     [Serializable]
     public struct ObscuredInt : IEquatable<ObscuredInt>
     {
-        [SerializeField] private int currentCryptoKey;
-        [SerializeField] private int hiddenValue;
+        [SerializeField] private int key;
+        [SerializeField] private int masked;
 
         private ObscuredInt(int value)
         {
-            currentCryptoKey = ObscuredKeys.Next();
-            hiddenValue = value ^ currentCryptoKey;
+            key = ObscuredKeys.Next();
+            masked = value ^ key;
         }
 
         // default(ObscuredInt) has key 0 and hidden 0, so it reads 0.
-        private int Decrypt() => hiddenValue ^ currentCryptoKey;
+        private int Decrypt() => masked ^ key;
 
         public static implicit operator ObscuredInt(int value) => new ObscuredInt(value);
         public static implicit operator int(ObscuredInt value) => value.Decrypt();
@@ -46,17 +46,17 @@ namespace CodeStage.AntiCheat.ObscuredTypes
     {
         private const int TrueMask = 0x2A5C31;
 
-        [SerializeField] private int currentCryptoKey;
-        [SerializeField] private int hiddenValue;
+        [SerializeField] private int key;
+        [SerializeField] private int masked;
 
         private ObscuredBool(bool value)
         {
-            currentCryptoKey = ObscuredKeys.Next();
-            hiddenValue = (value ? TrueMask : 0) ^ currentCryptoKey;
+            key = ObscuredKeys.Next();
+            masked = (value ? TrueMask : 0) ^ key;
         }
 
         // default(ObscuredBool) has key 0 and hidden 0, so it reads false.
-        private bool Decrypt() => (hiddenValue ^ currentCryptoKey) != 0;
+        private bool Decrypt() => (masked ^ key) != 0;
 
         public static implicit operator ObscuredBool(bool value) => new ObscuredBool(value);
         public static implicit operator bool(ObscuredBool value) => value.Decrypt();
@@ -71,9 +71,9 @@ namespace CodeStage.AntiCheat.ObscuredTypes
     [Serializable]
     public sealed class ObscuredString : IEquatable<ObscuredString>
     {
-        [SerializeField] private int currentCryptoKey;
+        [SerializeField] private int key;
         // Each character masked with the key; null stands for a null string.
-        [SerializeField] private int[] hiddenValue;
+        [SerializeField] private int[] masked;
 
         // For the loader, which fills the fields.
         private ObscuredString()
@@ -82,22 +82,22 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
         private ObscuredString(string value)
         {
-            currentCryptoKey = ObscuredKeys.Next();
-            hiddenValue = new int[value.Length];
+            key = ObscuredKeys.Next();
+            masked = new int[value.Length];
             for (int i = 0; i < value.Length; i++)
-                hiddenValue[i] = value[i] ^ Mask(i);
+                masked[i] = value[i] ^ Mask(i);
         }
 
         // A different mask for each position, derived from the key.
-        private int Mask(int index) => currentCryptoKey ^ unchecked(index * (int)0x9E3779B1);
+        private int Mask(int index) => key ^ unchecked(index * (int)0x9E3779B1);
 
         private string Decrypt()
         {
-            if (hiddenValue == null)
+            if (masked == null)
                 return null;
-            char[] chars = new char[hiddenValue.Length];
+            char[] chars = new char[masked.Length];
             for (int i = 0; i < chars.Length; i++)
-                chars[i] = (char)(hiddenValue[i] ^ Mask(i));
+                chars[i] = (char)(masked[i] ^ Mask(i));
             return new string(chars);
         }
 
