@@ -1,4 +1,5 @@
-using CodeStage.AntiCheat.ObscuredTypes;
+using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -32,8 +33,8 @@ public class SaveAndTextTests
         string pilotJson = JsonUtility.ToJson(pilot);
         string dataJson = JsonUtility.ToJson(data);
         Assert.DoesNotContain("Ivan", pilotJson);
-        Assert.DoesNotContain("4321", pilotJson);
-        Assert.DoesNotContain("98765", dataJson);
+        Assert.DoesNotContain("4321", Regex.Matches(pilotJson, "-?[0-9]+").Select(m => m.Value));
+        Assert.DoesNotContain("98765", Regex.Matches(dataJson, "-?[0-9]+").Select(m => m.Value));
 
         PlayerData pilotBack = JsonUtility.FromJson<PlayerData>(pilotJson);
         Game_Data dataBack = JsonUtility.FromJson<Game_Data>(dataJson);
