@@ -55,21 +55,11 @@ public class Ads_Controller : MonoBehaviour
                 {
                     FlyGUI.init.myData.gold += goldReward;
                     FlyGUI.init.SaveGameData();
-                    if (Shop_WindowController.init != null)
-                    {
-                        Shop_WindowController.init.UpdateData();
-                    }
+                    Shop_WindowController.init.UpdateData();
                 }
                 else
                 {
-                    if (Mission_Controller.init != null)
-                    {
-                        Mission_Controller.init.AddMission();
-                    }
-                    else
-                    {
-                        Debug.Log("Mission_Controller == null, no mission added");
-                    }
+                    Mission_Controller.init.AddMission();
                 }
                 break;
             case ShowResult.Skipped:

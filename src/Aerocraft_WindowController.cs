@@ -52,17 +52,8 @@ public class Aerocraft_WindowController : MonoBehaviour
         setDefaltSprite();
         UpdateStats(0, 0, 0);
 
-        if (FlyGUI.init == null || FlyGUI.init.myData == null)
-        {
-            return;
-        }
-
         foreach (Item_Controller item in allItems)
         {
-            if (item == null || item.id < 0 || item.id >= FlyGUI.init.myData.myItems.Length)
-            {
-                continue;
-            }
             int state = FlyGUI.init.myData.myItems[item.id];
             if (state == 1)
             {
@@ -71,13 +62,6 @@ public class Aerocraft_WindowController : MonoBehaviour
             else if (state == 2)
             {
                 DropZone slot = getSlotByType(item.mySlotType);
-                if (slot == null || slot.busy)
-                {
-                    // No free slot of its type: kept as owned, in storage.
-                    FlyGUI.init.myData.myItems[item.id] = 1;
-                    CreateCard(item, storageZone);
-                    continue;
-                }
                 slot.busy = true;
                 slot.currentItem = CreateCard(item, slot).transform;
                 if (item.mySlotType == Item_Controller.SlotType.SKIN)
@@ -159,7 +143,7 @@ public class Aerocraft_WindowController : MonoBehaviour
     {
         foreach (Item_Controller item in allItems)
         {
-            if (item != null && item.id == id)
+            if (item.id == id)
             {
                 return item.myAeroplaneMat;
             }

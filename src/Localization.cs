@@ -108,7 +108,7 @@ public static class Localization
     {
         int lang = System.Array.IndexOf(languages, langCode);
         string[] texts;
-        if (lang < 0 || key == null || !strings.TryGetValue(key, out texts))
+        if (lang < 0 || !strings.TryGetValue(key, out texts))
         {
             return key;
         }

@@ -22,15 +22,10 @@ public class Shop_WindowController : MonoBehaviour
     }
 
     /// <summary>
-    /// Shows the current totals; does nothing before the save data is loaded.
+    /// Shows the current gold and money.
     /// </summary>
     public void UpdateData()
     {
-        if (FlyGUI.init == null || FlyGUI.init.myData == null)
-        {
-            return;
-        }
-
         goldCountTxt.text = "x" + FlyGUI.init.myData.gold.ToString("0");
         moneyCountTxt.text = "x" + FlyGUI.init.myData.money.ToString("0");
     }

@@ -25,7 +25,7 @@ public class Window_Controller : MonoBehaviour
         {
             buttons[i].onClick.RemoveAllListeners();
 
-            if (labels == null || i >= labels.Length)
+            if (i >= labels.Length)
             {
                 buttons[i].gameObject.SetActive(false);
                 continue;
@@ -35,10 +35,7 @@ public class Window_Controller : MonoBehaviour
             buttons[i].gameObject.SetActive(true);
             buttons[i].GetComponentInChildren<Text>().text = labels[i];
 
-            if (actions != null && i < actions.Length && actions[i] != null)
-            {
-                buttons[i].onClick.AddListener(actions[i]);
-            }
+            buttons[i].onClick.AddListener(actions[i]);
             buttons[i].onClick.AddListener(Close);
         }
     }
