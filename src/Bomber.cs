@@ -69,7 +69,7 @@ public class Bomber : Enemy
         foreach (var item in effs)
             item.OnFastDestroy();
 
-        // The point is released so another enemy can take it; point must be set, or this throws.
+        // The point is released so another enemy can take it; SpawnEnemy sets it on every kind of point.
         point.GetComponent<Point_Controller>().status = false;
         // Unparent before base destruction so the wreck no longer moves with the point.
         transform.parent = null;

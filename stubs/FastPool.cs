@@ -10,7 +10,7 @@ public static class FastPoolManager
     public static FastPool GetPool(int id, GameObject prefab = null, bool createIfNotExists = false)
     {
         if (!pools.TryGetValue(id, out FastPool pool) && createIfNotExists)
-            pools[id] = pool = new FastPool(id, prefab);
+            pools[id] = pool = new FastPool(prefab);
         if (pool == null) Debug.LogError("Pool " + id + " does not exist");
         return pool;
     }
@@ -27,14 +27,12 @@ public static class FastPoolManager
 
 public class FastPool
 {
-    public readonly int ID;
     readonly GameObject prefab;
     readonly List<GameObject> cache = new List<GameObject>();
     internal readonly HashSet<GameObject> spawned = new HashSet<GameObject>();
 
-    public FastPool(int id, GameObject prefab)
+    public FastPool(GameObject prefab)
     {
-        ID = id;
         this.prefab = prefab;
     }
 

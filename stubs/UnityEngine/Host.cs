@@ -96,13 +96,13 @@ namespace UnityEngine
         }
 
         /// <summary>Sends Awake/OnEnable or OnDisable down a hierarchy whose activity just changed.</summary>
-        internal static void HierarchyChanged(GameObject root, bool wasActive, bool destroying = false)
+        internal static void HierarchyChanged(GameObject root, bool wasActive)
         {
-            if (!wasActive && root.activeInHierarchy && !destroying) Activate(root, true);
-            else if (wasActive) Deactivate(root, true);
+            if (wasActive) Deactivate(root, true);
+            else if (root.activeInHierarchy) Activate(root);
         }
 
-        static void Activate(GameObject go, bool isRoot)
+        static void Activate(GameObject go)
         {
             if (!go.activeInHierarchy) return;
             foreach (Component c in go.components.ToArray())
@@ -111,7 +111,7 @@ namespace UnityEngine
                 if (!c.isDestroyed) c.Activate();
             }
             foreach (Transform child in go.transform.children.ToArray())
-                Activate(child.gameObject, false);
+                Activate(child.gameObject);
         }
 
         static void Deactivate(GameObject go, bool isRoot)

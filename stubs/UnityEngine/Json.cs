@@ -10,27 +10,19 @@ namespace UnityEngine
 {
     public static class JsonUtility
     {
-        static readonly JsonSerializerOptions options = Options(false), pretty = Options(true);
-
-        static JsonSerializerOptions Options(bool indented)
+        static readonly JsonSerializerOptions options = new JsonSerializerOptions
         {
-            return new JsonSerializerOptions
-            {
-                WriteIndented = indented,
-                TypeInfoResolver = new DefaultJsonTypeInfoResolver { Modifiers = { UnityFields } }
-            };
+            TypeInfoResolver = new DefaultJsonTypeInfoResolver { Modifiers = { UnityFields } }
+        };
+
+        public static string ToJson(object obj)
+        {
+            return obj == null ? "" : JsonSerializer.Serialize(obj, obj.GetType(), options);
         }
 
-        public static string ToJson(object obj, bool prettyPrint = false)
+        public static T FromJson<T>(string json)
         {
-            return obj == null ? "" : JsonSerializer.Serialize(obj, obj.GetType(), prettyPrint ? pretty : options);
-        }
-
-        public static T FromJson<T>(string json) { return (T)FromJson(json, typeof(T)); }
-
-        public static object FromJson(string json, Type type)
-        {
-            return string.IsNullOrEmpty(json) ? null : JsonSerializer.Deserialize(json, type, options);
+            return string.IsNullOrEmpty(json) ? default(T) : JsonSerializer.Deserialize<T>(json, options);
         }
 
         static void UnityFields(JsonTypeInfo info)

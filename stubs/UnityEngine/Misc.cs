@@ -188,16 +188,6 @@ namespace UnityEngine
     {
         readonly Dictionary<string, float> floats = new Dictionary<string, float>();
         public Vector2 mainTextureOffset;
-        public Color color = Color.white;
-
-        public Material() { }
-        public Material(Material source)
-        {
-            name = source.name;
-            mainTextureOffset = source.mainTextureOffset;
-            color = source.color;
-            foreach (KeyValuePair<string, float> p in source.floats) floats[p.Key] = p.Value;
-        }
 
         public void SetFloat(string property, float value) { floats[property] = value; }
     }

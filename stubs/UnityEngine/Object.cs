@@ -29,22 +29,11 @@ namespace UnityEngine
         public override int GetHashCode() { return base.GetHashCode(); }
         public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
-        public static T Instantiate<T>(T original) where T : Object { return Instantiate(original, null); }
-
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
+        public static GameObject Instantiate(GameObject original, Transform parent = null)
         {
-            GameObject source = original is Component c ? c.gameObject : original as GameObject;
-            if (source == null)
-            {
-                Object copy = (Object)Activator.CreateInstance(original.GetType(), true);
-                Cloning.CopyFields(original, copy, new Dictionary<Object, Object>());
-                copy.name = original.name + "(Clone)";
-                return (T)copy;
-            }
-            GameObject clone = Cloning.Clone(source, parent);
-            clone.name = source.name + "(Clone)";
-            if (original is Component comp) return (T)(Object)clone.GetComponents<Component>()[Array.IndexOf(source.GetComponents<Component>(), comp)];
-            return (T)(Object)clone;
+            GameObject clone = Cloning.Clone(original, parent);
+            clone.name = original.name + "(Clone)";
+            return clone;
         }
 
         public static void Destroy(Object obj)
@@ -133,7 +122,7 @@ namespace UnityEngine
         internal void DestroyTree()
         {
             if (isDestroyed) return;
-            if (activeInHierarchy) Host.HierarchyChanged(this, true, true);
+            if (activeInHierarchy) Host.HierarchyChanged(this, true);
             transform.SetParent(null, true, false);
             MarkDestroyed(this);
         }
@@ -211,8 +200,6 @@ namespace UnityEngine
             return found;
         }
 
-        internal bool HasMessage(string name) { return FindMessage(GetType(), name) != null; }
-
         internal void SendMessageSafe(string name, object arg = null)
         {
             MethodInfo m = FindMessage(GetType(), name);
@@ -284,11 +271,11 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
-    /// <summary>A running coroutine: a stack of enumerators and what the top one waits for.</summary>
+    /// <summary>A running coroutine and what it waits for: a frame, scaled seconds or a WWW.</summary>
     public class Coroutine : YieldInstruction
     {
         internal readonly MonoBehaviour owner;
-        readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
+        readonly IEnumerator routine;
         internal bool finished;
         float waitUntil;
         int yieldFrame;
@@ -297,38 +284,27 @@ namespace UnityEngine
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
             this.owner = owner;
-            stack.Push(routine);
+            this.routine = routine;
         }
 
         internal bool Ready()
         {
             if (Time.frameCount <= yieldFrame) return false;
-            if (waitingFor is Coroutine c) return c.finished;
             if (waitingFor is WWW w) return w.isDone;
             return Time.time >= waitUntil;
         }
 
+        /// <summary>Runs the routine to its next yield.</summary>
         internal void Step()
         {
-            while (!finished)
-            {
-                bool more;
-                try { more = stack.Peek().MoveNext(); }
-                catch (Exception e) { Debug.LogException(e); finished = true; return; }
-                if (finished) return;
-                if (!more)
-                {
-                    stack.Pop();
-                    if (stack.Count == 0) { finished = true; return; }
-                    continue;
-                }
-                object current = stack.Peek().Current;
-                waitingFor = current;
-                waitUntil = current is WaitForSeconds ws ? Time.time + ws.seconds : float.MinValue;
-                if (current is IEnumerator nested) { stack.Push(nested); waitingFor = null; continue; }
-                yieldFrame = Time.frameCount;
-                return;
-            }
+            bool more;
+            try { more = routine.MoveNext(); }
+            catch (Exception e) { Debug.LogException(e); finished = true; return; }
+            if (finished) return;
+            if (!more) { finished = true; return; }
+            waitingFor = routine.Current;
+            waitUntil = waitingFor is WaitForSeconds ws ? Time.time + ws.seconds : float.MinValue;
+            yieldFrame = Time.frameCount;
         }
 
         internal void Stop() { finished = true; }
@@ -368,7 +344,7 @@ namespace UnityEngine
             return go;
         }
 
-        internal static void CopyFields(object from, object to, Dictionary<Object, Object> map)
+        static void CopyFields(object from, object to, Dictionary<Object, Object> map)
         {
             for (Type t = from.GetType(); t != null && t != typeof(Object) && t != typeof(Component) && t != typeof(Behaviour) && t != typeof(MonoBehaviour) && t != typeof(Transform); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))

@@ -6,7 +6,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+    public enum ForceMode { Impulse }
 
     public class Collider : Component
     {
@@ -20,10 +20,10 @@ namespace UnityEngine
         public Vector3 angularVelocity;
         public bool useGravity = true;
 
-        public void AddRelativeTorque(Vector3 torque, ForceMode mode = ForceMode.Force)
+        /// <summary>An impulse: the torque, turned into world space, adds straight to the spin.</summary>
+        public void AddRelativeTorque(Vector3 torque, ForceMode mode)
         {
-            Vector3 world = transform.rotation * torque;
-            angularVelocity += mode == ForceMode.Impulse || mode == ForceMode.VelocityChange ? world : world * Time.deltaTime;
+            angularVelocity += transform.rotation * torque;
         }
     }
 
