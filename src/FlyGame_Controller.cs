@@ -283,7 +283,7 @@ public class FlyGame_Controller : MonoBehaviour
             enemy.transform.position = points[p].transform.position;
             enemy.transform.rotation = points[p].transform.rotation;
             enemy.GetComponent<Enemy>().lookTOPath = true;
-            enemy.GetComponent<Enemy>().point = points[p].transform;
+            enemy.GetComponent<Enemy>().InitEnemy(points[p].transform);
         }
         else
         {

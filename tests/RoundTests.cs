@@ -169,4 +169,48 @@ public class RoundTests
         Assert.True(Play.Active("RatePanel"));
         Assert.Empty(Play.Errors);
     }
+
+    [Fact]
+    public void PlanesAndBombersOnThePathPointFollowItAndFreeIt()
+    {
+        Play.StartWithPilot();
+        Point_Controller path = Play.Find<Point_Controller>("PathPoint");
+        foreach (Point_Controller p in Object.FindObjectsOfType<Point_Controller>())
+            p.status = p != path;
+        Play.Run("click Play");
+        Player.hp = Player.maxHP = 100000;
+        FlyGame_Controller game = Object.FindObjectOfType<FlyGame_Controller>();
+        System.Reflection.FieldInfo spawned = typeof(FlyGame_Controller).GetField("spawnedCount", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+        bool plane = false, bomber = false;
+        for (int i = 0; i < 20 && !(plane && bomber); i++)
+        {
+            // Past twenty spawns the pool is 100 (a plane) or 101 (a bomber) at random.
+            spawned.SetValue(game, 19);
+            Enemy enemy = null;
+            while (enemy == null)
+            {
+                Play.Run("wait 0.5");
+                enemy = Object.FindObjectsOfType<Enemy>().FirstOrDefault(e => e.point == path.transform && !e.destroyed);
+            }
+            Vector3 start = path.transform.position;
+            Play.Run("wait 1");
+            Assert.Equal(path.transform, enemy.transform.parent);
+            Assert.True(Vector3.Distance(start, path.transform.position) > 1);
+            Assert.True(Vector3.Distance(enemy.transform.position, path.transform.position) < 0.01f);
+            if (enemy is Bomber)
+                Assert.True(Vector3.Dot(enemy.transform.forward, (Player.GetWeapon.position - enemy.transform.position).normalized) > 0.999f);
+            bomber |= enemy is Bomber;
+            plane |= !(enemy is Bomber);
+
+            Player.autoPilot = true;
+            while (!enemy.destroyed) Play.Run("wait 0.5");
+            Player.autoPilot = false;
+            // A downed plane keeps the path point for five seconds; a bomber frees it at once.
+            Assert.Equal(!(enemy is Bomber), path.status);
+            Play.Run("wait 5.1");
+            Assert.False(path.status);
+        }
+        Assert.True(plane && bomber);
+        Assert.Empty(Play.Errors);
+    }
 }
