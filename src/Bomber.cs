@@ -196,6 +196,7 @@ public class Bomber : Enemy
                 yield break;
 
             Shoot(gunFX);
+            yield return new WaitForSeconds(shootDelay);
         }
     }
 

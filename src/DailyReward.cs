@@ -43,8 +43,9 @@ public class DailyReward : MonoBehaviour
         {
             System.DateTime dt = System.DateTime.Now;
             tDay[0] = dt.Year;
-            // The day value from the device is day times month, so 5 March gives 15.
-            tDay[1] = dt.Day * dt.Month;
+            // The day value from the device is the day of the year, so 5 March gives 64 (65 in a
+            // leap year).
+            tDay[1] = dt.DayOfYear;
             Debug.Log("Year Load From Device: " + tDay[0] + " Day Load From Device: " + tDay[1]);
         }
         
@@ -62,15 +63,16 @@ public class DailyReward : MonoBehaviour
         }
         else
         {
-            // The window, the save and the daysPlay increment happen only when the day value grew.
-            // A later year with a smaller day value skips them but still refreshes the item states
-            // below.
-            if (tDay[1] >= lastDay + 1)
+            // The window, the save and the daysPlay increment happen when the day value grew or
+            // the year did. After the last reward the rewards start again from the first.
+            if (tDay[1] >= lastDay + 1 || tDay[0] > lastYear)
             {
                 rewWin.SetActive(true);
                 SaveTime(tDay);
                 Debug.Log("Next Day or Next One");
                 FlyGUI.init.myData.daysPlay++;
+                if (FlyGUI.init.myData.daysPlay > myItems.Length)
+                    FlyGUI.init.myData.daysPlay = 1;
             }
             // daysPlay must be between 1 and myItems.Length, or these loops and the index below go
             // out of range.

@@ -129,6 +129,11 @@ public class Draggable : MonoBehaviour , IBeginDragHandler , IDragHandler, IEndD
     public void OnEndDrag(PointerEventData eventData)
     {
         transform.SetParent(parentToReturnTo);
+        // A card lifted from an equip slot and dropped on no slot that took it goes back there
+        // equipped again.
+        DropZone zone = parentToReturnTo.GetComponent<DropZone>();
+        if (zone.mySlotType == DropZone.TypeSlot.equipSlot && !zone.busy)
+            zone.OnDrop(eventData);
         // Reads the placeholder's index before destroying it.
         this.transform.SetSiblingIndex(placeHolder.transform.GetSiblingIndex());
         GetComponent<CanvasGroup>().blocksRaycasts = true;

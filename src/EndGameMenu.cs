@@ -28,8 +28,8 @@ public class EndGameMenu : MonoBehaviour
     /// </summary>
     public void Activate(float _kill, float _dmgD, float _sCount, float _hCount)
     {
-        koeffecient  = Mathf.Clamp(_dmgD / _sCount, 0.1f, 10f); // Сила попадания чем больше тем сильнее громил
-        float koeff  = _hCount / _sCount; // Точность чем больше тем точнее стрелял
+        koeffecient  = Mathf.Clamp(_dmgD / Mathf.Max(_sCount, 1), 0.1f, 10f); // Сила попадания чем больше тем сильнее громил
+        float koeff  = _hCount / Mathf.Max(_sCount, 1); // Точность чем больше тем точнее стрелял
         float exp    = _kill * (koeffecient * 50) * koeff;
 
         // Accuracy becomes a percentage for display only, after exp has been computed from the raw
@@ -83,7 +83,7 @@ public class EndGameMenu : MonoBehaviour
         float expHavePersent = (int)_player.playerExpirience / ((int)_player.playerLevel * 100f);
 
         // Сохраняем и пополняем опыт до нового рубежа
-        FlyGUI.init.SavePlayers(0);
+        FlyGUI.init.SavePlayers(_data.playerSelected);
 
 
         // Показываем линию уровня игрока
@@ -146,7 +146,7 @@ public class EndGameMenu : MonoBehaviour
 
     void UpdateUI()
     {
-        playerExpName.text = fakeExp.ToString("0") + " / " + (FlyGUI.init.myPlayers[0].playerLevel * 100).ToString("0");
+        playerExpName.text = fakeExp.ToString("0") + " / " + (FlyGUI.init.myPlayers[FlyGUI.init.myData.playerSelected].playerLevel * 100).ToString("0");
     }
     
     IEnumerator BoxesEndGame(float _exp)

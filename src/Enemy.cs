@@ -12,6 +12,7 @@ public class Enemy : FlyUnit
     public int                  id;
     public bool                 rare;
     public bool                 attack;
+    Coroutine                   attackLoop;
 
     public float                rotSpeed = 250.0f;
     public float                damping = 10.0f;
@@ -287,12 +288,13 @@ public class Enemy : FlyUnit
             if (!attack)
             {
                 attack = true;
-                StartCoroutine(AttackAnimationTesting());
+                attackLoop = StartCoroutine(AttackAnimationTesting());
             }
         }
         else 
         {
             attack = false;
+            if (attackLoop != null) StopCoroutine(attackLoop);
         }
     }
 
@@ -413,7 +415,7 @@ public class Enemy : FlyUnit
         {
             attack = true;
             myHp.Attack(true);
-            StartCoroutine(AttackAnimation());
+            attackLoop = StartCoroutine(AttackAnimation());
         }
     }
 
@@ -421,6 +423,8 @@ public class Enemy : FlyUnit
     {
         myHp.Attack(false);
         attack = false;
+        // The loop ends now, not after its shot delay, so a quick StartAttack keeps one loop.
+        if (attackLoop != null) StopCoroutine(attackLoop);
     }
 
     public void EnemyWin()

@@ -16,7 +16,6 @@ public class FlyCamera_Follow : MonoBehaviour
 	void Update ()
     {
         transform.position = Vector3.MoveTowards(transform.position, targetPos.position, Time.deltaTime * movSpeed );
-        // LerpUnclamped overshoots the target rotation when deltaTime * rotSpeed exceeds 1.
-        transform.rotation = Quaternion.LerpUnclamped(transform.rotation, targetPos.rotation, Time.deltaTime * rotSpeed );
+        transform.rotation = Quaternion.Lerp(transform.rotation, targetPos.rotation, Time.deltaTime * rotSpeed );
     }
 }

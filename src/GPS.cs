@@ -55,7 +55,9 @@ public class GPS : BaseIOSFeaturePreview {
     }
 
     public void ReportScore(long _value) {
-        // The handler is added before submitting so the result event is caught.
+        // The handler is added before submitting so the result event is caught, and only once, so
+        // each result is shown once.
+        UM_GameServiceManager.ActionScoreSubmitted -= HandleActionScoreSubmitted;
         UM_GameServiceManager.ActionScoreSubmitted += HandleActionScoreSubmitted;
         UM_GameServiceManager.Instance.SubmitScore(leaderBoardId, _value);
     }

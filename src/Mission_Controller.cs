@@ -58,10 +58,11 @@ public class Mission_Controller : MonoBehaviour
             if (!myMissions.myQuests[i].active)
             {
                 // Integer Random.Range excludes the max, so the index is 0..Length-1; the same
-                // template can be picked repeatedly.
+                // template can be picked repeatedly. The slot gets a fresh quest made from it, so
+                // slots never share progress and the template stays unplayed.
                 int myQuestNum = Random.Range(0, questsInList.Length);
                 Quest currQuest = (Quest)questsInList[myQuestNum];
-                myMissions.myQuests[i] = currQuest;
+                myMissions.myQuests[i] = new Quest { myQType = currQuest.myQType, count = currQuest.count, reward = currQuest.reward };
                 myMissions.myQuests[i].active = true;
                 FlyGUI.init.SaveMissions();
                 UpdateQuest(i);

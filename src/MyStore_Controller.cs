@@ -223,13 +223,14 @@ public class MyStore_Controller : MonoBehaviour
                             myPlayer.playerFreePoints += 1 + (myPlayer.playerLevel / 10);
                             FlyGUI.init.playerDot.SetActive(true);
                         }
-                        FlyGUI.init.SavePlayers(0);
+                        FlyGUI.init.SavePlayers(FlyGUI.init.myData.playerSelected);
                         break;
                     case Item_Controller.BuyCurrency.SKILLPOINT:
                         count = Random.Range(1f, 2f) * rare;
                         PlayerData mySkillPoint = FlyGUI.init.myPlayers[FlyGUI.init.myData.playerSelected];
                         mySkillPoint.playerFreePoints += (int)count;
                         FlyGUI.init.playerDot.SetActive(true);
+                        FlyGUI.init.SavePlayers(FlyGUI.init.myData.playerSelected);
                         break;
                 }
                 Gifts[i].count.gameObject.SetActive(true);
@@ -240,7 +241,7 @@ public class MyStore_Controller : MonoBehaviour
             {
                 if (_g[i].myItem.id < 0)
                 {
-                    yield break;
+                    continue;
                 }
 
 

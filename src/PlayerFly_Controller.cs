@@ -37,6 +37,7 @@ public class PlayerFly_Controller : FlyUnit
 
     public bool gameStarted;
     bool shooting;
+    Coroutine shootingLoop;
     bool reloading;
     float timer;
     float xPos;
@@ -339,9 +340,9 @@ public class PlayerFly_Controller : FlyUnit
         {
             return;
         }
-        // StopAllCoroutines ends the firing loop. Reloading clears shooting, so the next
-        // StartShoot starts firing again.
-        StopAllCoroutines();
+        // The firing loop is ended; the wings, belt and drop sound go on. Reloading clears
+        // shooting, so the next StartShoot starts firing again.
+        if (shootingLoop != null) StopCoroutine(shootingLoop);
         StartCoroutine(Reloading());
     }
 
@@ -375,7 +376,7 @@ public class PlayerFly_Controller : FlyUnit
         if (!shooting)
         {
             shooting = true;
-            StartCoroutine(Shooting());
+            shootingLoop = StartCoroutine(Shooting());
             shootSound.Play();
         }
     }
@@ -386,6 +387,8 @@ public class PlayerFly_Controller : FlyUnit
             return;
         }
         shooting = false;
+        // The loop ends now, not after its shot delay, so pressing again at once keeps one loop.
+        if (shootingLoop != null) StopCoroutine(shootingLoop);
         shootSound.Stop();
     }
     public override bool GetDmg(float _amount)

@@ -40,7 +40,7 @@ public class Player_SetupConroller : MonoBehaviour
         // Shows progress within the current level: 50 experience at level 2 fills 50/200 = 0.25.
         playerExpirienceImg.fillAmount = myPLData.playerExpirience / (float)(myPLData.playerLevel * 100);
         playerExpirienceTxt.text = myPLData.playerExpirience + " / " + (int)(myPLData.playerLevel * 100);
-        FlyGUI.init.SavePlayers(0);
+        FlyGUI.init.SavePlayers(FlyGUI.init.myData.playerSelected);
     }
     /// <summary>
     /// Spends one free point to raise a stat by one percent. Stats stop at 100. With no points

@@ -20,6 +20,9 @@ public class MenuRulesTests
         Assert.False(Quests[2].active);
         for (int i = 0; i < 5; i++) Mission_Controller.init.AddMission();
         Assert.All(Quests, q => Assert.True(q.active));
+        Quest[] templates = Play.Field<Quest[]>(Mission_Controller.init, "questsInList");
+        Assert.DoesNotContain(Quests, q => templates.Contains(q));
+        Assert.All(templates, t => Assert.False(t.active));
 
         Quest.TypeQuest[] types = { Quest.TypeQuest.killBomber, Quest.TypeQuest.killaAeroplansPerGame, Quest.TypeQuest.delaDmgPerGame, Quest.TypeQuest.delaDamage, Quest.TypeQuest.killElitAeroplans };
         for (int i = 0; i < 5; i++) Quests[i] = new Quest { active = true, myQType = types[i], progress = 4, count = 1000 };
@@ -62,6 +65,17 @@ public class MenuRulesTests
         OpenWith(store, goldCannon);
         Assert.Equal(gold + 3 * (goldCannon.rare + 1) * 100, (int)FlyGUI.init.myData.gold);
         Assert.Equal(0, (int)FlyGUI.init.myData.myBoxes[0]);
+
+        // Skill points are saved; a gift with no item id is passed over and the box finishes.
+        OpenWith(store, all[3].myItem);
+        Assert.Equal((int)FlyGUI.init.myPlayers[0].playerFreePoints, (int)JsonUtility.FromJson<PlayerData>(System.IO.File.ReadAllText(Play.SaveDir + "/player_0.json")).playerFreePoints);
+        Assert.True(FlyGUI.init.myPlayers[0].playerFreePoints > 0);
+        Item_Controller none = ScriptableObject.CreateInstance<Item_Controller>();
+        none.id = -1;
+        none.myMultiple = Item_Controller.MultipleSingle.SINGLE;
+        OpenWith(store, none);
+        Assert.True(Play.Find<UnityEngine.UI.Button>("GetGifts").interactable);
+        Assert.Empty(Play.Errors);
     }
 
     [Fact]
@@ -71,20 +85,22 @@ public class MenuRulesTests
         Assert.Equal(0, DailyReward.IntParseFast(""));
         Assert.Equal(7, DailyReward.IntParseFast('7'));
 
-        // A later year with a smaller day value refreshes the slots but shows no window.
+        // A later year with a smaller day value is a new day; after the last reward the first
+        // comes again.
         Play.StartWithPilot();
         Game_Data data = FlyGUI.init.myData;
         data.lastYear = System.DateTime.Now.Year - 1;
         data.lastDay = 400;
-        data.daysPlay = 3;
+        data.daysPlay = 28;
         FlyGUI.init.SaveGameData();
         Play.Start(false);
-        Assert.False(Play.Active("RewardWindow"));
+        Assert.True(Play.Active("RewardWindow"));
         RewardItem[] days = Play.Field<RewardItem[]>(Object.FindObjectOfType<DailyReward>(), "myItems");
-        Assert.True(days[2].GetComponent<UnityEngine.UI.Button>().interactable);
-        Assert.False(days[3].GetComponent<UnityEngine.UI.Button>().interactable);
-        Assert.Equal(3, (int)FlyGUI.init.myData.daysPlay);
-        Assert.Equal(400, (int)FlyGUI.init.myData.lastDay);
+        Assert.True(days[0].GetComponent<UnityEngine.UI.Button>().interactable);
+        Assert.False(days[27].GetComponent<UnityEngine.UI.Button>().interactable);
+        Assert.Equal(1, (int)FlyGUI.init.myData.daysPlay);
+        Assert.Equal(System.DateTime.Now.DayOfYear, (int)FlyGUI.init.myData.lastDay);
+        Assert.Empty(Play.Errors);
     }
 
     [Fact]
@@ -98,6 +114,15 @@ public class MenuRulesTests
         DropZone weapon = Play.Find<DropZone>("WeaponSlot"), armor = Play.Find<DropZone>("ArmorSlot"), storage = Play.Find<DropZone>("Storage");
         Assert.True(weapon.busy);
         Assert.Equal("WeaponSlot", Play.Find<Draggable>("Cannon").transform.parent.name);
+
+        Draggable cannon = Play.Find<Draggable>("Cannon");
+        PointerEventData lift = new PointerEventData { pointerDrag = cannon.gameObject };
+        cannon.OnBeginDrag(lift);
+        armor.OnDrop(lift);
+        cannon.OnEndDrag(lift);
+        Assert.True(weapon.busy);
+        Assert.Equal("Damage: 25", Play.Text("AircraftDamage"));
+        Assert.Equal(2, (int)FlyGUI.init.myData.myItems[0]);
 
         Draggable plating = Play.Find<Draggable>("Plating");
         PointerEventData e = new PointerEventData { pointerDrag = plating.gameObject };

@@ -120,7 +120,7 @@ public class MenuTests
         Game_Data data = Saved();
         Assert.Equal(500, (int)data.money);
         Assert.Equal(1, (int)data.daysPlay);
-        Assert.Equal(System.DateTime.Now.Day * System.DateTime.Now.Month, (int)data.lastDay);
+        Assert.Equal(System.DateTime.Now.DayOfYear, (int)data.lastDay);
 
         Play.Start(false);
         Assert.False(Play.Active("RewardPanel"));
@@ -217,6 +217,8 @@ public class MenuTests
         Play.Run("click Connect", "click Connect", "click Leaderboard");
         Assert.Contains("Leaderboard \"Best players\": no score yet", Play.Log);
         GPS.init.ReportScore(7);
+        GPS.init.ReportScore(3);
+        Assert.Equal(2, Play.Log.Count(l => l.StartsWith("Score submitted")));
         GPS.init.IncreaseAchivement("first_blood");
         Play.Run("click Leaderboard", "click Achievements");
         Assert.Contains("Leaderboard \"Best players\": your best 7", Play.Log);

@@ -89,6 +89,10 @@ public class RoundRulesTests
         Game_Data data = EndRound(0, 0, 10, 0);
         Assert.Equal("0xp.", Play.Text("ExperienceCount"));
         Assert.Equal((int)start.money, (int)data.money);
+        // No shots at all give none either, and no figure is lost to a division by zero.
+        EndRound(0, 0, 0, 0);
+        Assert.Equal("0xp.", Play.Text("ExperienceCount"));
+        Assert.Equal("0%", Play.Text("AccuracyCount"));
 
         // Damage per shot counts at least 0.1: 10 kills give 10 * 5 * 1 = 50 xp and one small box.
         data = EndRound(10, 1, 100, 100);

@@ -251,6 +251,8 @@ namespace UnityEngine
             return StartCoroutine((IEnumerator)m.Invoke(this, null));
         }
 
+        public void StopCoroutine(Coroutine routine) { routine.Stop(); }
+
         public void StopAllCoroutines() { Host.StopCoroutines(this); }
 
         public void Invoke(string methodName, float time) { Host.invokes.Add(new Host.PendingInvoke { owner = this, method = methodName, at = Time.time + time }); }
