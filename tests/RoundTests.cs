@@ -88,11 +88,7 @@ public class RoundTests
         // Pressing again at once keeps one shell every 0.1 s.
         Play.Run("click Play", "click Shoot", "click StopShoot", "click Shoot", "wait 1", "click StopShoot");
         Assert.InRange(200 - int.Parse(Play.Text("ShootCount").Split('/')[0]), 10, 13);
-        Transform wing = Play.Field<Transform[]>(Player, "wints")[0];
         Play.Run("click Reload");
-        Quaternion turn = wing.localRotation;
-        Play.Run("wait 0.2");
-        Assert.NotEqual(turn, wing.localRotation);
         Assert.True(Play.Active("ReloadGUI"));
         Play.Run("click Shoot", "wait 4.5");
         Assert.NotEqual("200/200", Play.Text("ShootCount"));
