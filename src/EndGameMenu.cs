@@ -156,8 +156,7 @@ public class EndGameMenu : MonoBehaviour
 
         Debug.Log("Kill Count: " + killCount + " / Expirience: " + _exp);
 
-        // Nothing is awarded when exp is zero or negative. The negated comparison also stops on
-        // NaN.
+        // Nothing is awarded when exp is zero or negative.
         if (!(_exp > 0))
             yield break;
 
