@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 3, 4 and 9 to 15: the menu screens, through the scene and its buttons.</summary>
+/// <summary>The menu screens, through the scene and its buttons.</summary>
 public class MenuTests
 {
     static Game_Data Saved() { return JsonUtility.FromJson<Game_Data>(File.ReadAllText(Play.SaveDir + "/game_data.json")); }

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 5 to 8: a round from Play to the end panel, through the scene.</summary>
+/// <summary>A round from Play to the end panel, through the scene.</summary>
 public class RoundTests
 {
     static PlayerFly_Controller Player { get { return PlayerFly_Controller.init; } }

@@ -2,7 +2,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 1 and 2: the first start, creating a pilot, and a later start that loads it.</summary>
+/// <summary>The first start, creating a pilot, and a later start that loads it.</summary>
 public class StartTests
 {
     [Fact]
