@@ -49,8 +49,8 @@ public class DailyReward : MonoBehaviour
             Debug.Log("Year Load From Device: " + tDay[0] + " Day Load From Device: " + tDay[1]);
         }
         
-        int lastDay = (int)FlyGUI.init.myData.lastDay;
-        int lastYear = (int)FlyGUI.init.myData.lastYear;
+        int lastDay = FlyGUI.init.myData.lastDay;
+        int lastYear = FlyGUI.init.myData.lastYear;
 
         Debug.Log("Year Load From Save: " + FlyGUI.init.myData.lastYear + " Day Load From Save: " + FlyGUI.init.myData.lastDay);
 
@@ -85,7 +85,7 @@ public class DailyReward : MonoBehaviour
                 myItems[i].DeactivateItem();
             }
             // The current reward sits at daysPlay - 1, so daysPlay 3 activates myItems[2].
-            myItems[(int)FlyGUI.init.myData.daysPlay - 1].ActivateItem();
+            myItems[FlyGUI.init.myData.daysPlay - 1].ActivateItem();
         }
     }
 

@@ -44,11 +44,11 @@ public class EndGameMenu : MonoBehaviour
     IEnumerator AnimatePanel(float _exp, float _kC, float _accu)
     {
         Game_Data _data = FlyGUI.init.myData;
-        PlayerData _player = FlyGUI.init.myPlayers[(int)_data.playerSelected];
+        PlayerData _player = FlyGUI.init.myPlayers[_data.playerSelected];
 
         // Fill fraction of the level bar before the new exp is added. Each level needs level * 100
         // exp.
-        float expStart = (int)_player.playerExpirience / ((int)_player.playerLevel * 100f);
+        float expStart = _player.playerExpirience / (_player.playerLevel * 100f);
 
 
         // Записываем опыт
@@ -80,7 +80,7 @@ public class EndGameMenu : MonoBehaviour
         }
 
         // Fill fraction toward the next level after all level-ups.
-        float expHavePersent = (int)_player.playerExpirience / ((int)_player.playerLevel * 100f);
+        float expHavePersent = _player.playerExpirience / (_player.playerLevel * 100f);
 
         // Сохраняем и пополняем опыт до нового рубежа
         FlyGUI.init.SavePlayers(_data.playerSelected);
@@ -193,7 +193,7 @@ public class EndGameMenu : MonoBehaviour
         if (_exp >= 2000)
         {
             int medBox = (int)Random.Range(1f, (0.0002f * _exp));
-            medBox = Mathf.Clamp(medBox, 1, 3); ;
+            medBox = Mathf.Clamp(medBox, 1, 3);
 
             rewardList.Add(medBox);
             _data.myBoxes[1] += medBox;

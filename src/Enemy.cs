@@ -175,7 +175,7 @@ public class Enemy : FlyUnit
         if (myHp.gameObject.activeSelf)
         {
             // The bar shows the hp fraction after this hit, before base.GetDmg applies it.
-            myHp.ChangeHP((float)(hp - _amount) / maxHP);
+            myHp.ChangeHP((hp - _amount) / maxHP);
         }
 
         return base.GetDmg(_amount);

@@ -138,8 +138,8 @@ public class FlyGUI : MonoBehaviour
 
     public int getCritChance()
     {
-        // Stat slot 7 is read as crit chance, truncated to int.
-        return (int)myPlayers[myData.playerSelected].myStats[7];
+        // Stat slot 7 is read as crit chance.
+        return myPlayers[myData.playerSelected].myStats[7];
     }
 
     private void Awake()
@@ -549,7 +549,7 @@ public class FlyGUI : MonoBehaviour
             PlayerData newP = new PlayerData();
             int aID = Random.Range(0, getAvatarCount());
             // Avatar indices below 5 take a name from the first list, the rest from the second.
-            bool man = (aID < 5) ? true : false;
+            bool man = aID < 5;
 
             newP.playerName = RandomNameGenerator(man);
             newP.playerAvatar = aID;
@@ -581,7 +581,7 @@ public class FlyGUI : MonoBehaviour
             }
 
             PlayerData newP = new PlayerData();
-            newP.playerName = myInputField.text.ToString();
+            newP.playerName = myInputField.text;
             newP.playerAvatar = avaID;
 
             myData.playersCount = 1;

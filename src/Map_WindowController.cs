@@ -23,11 +23,11 @@ public class Map_WindowController : MonoBehaviour {
             Debug.Log("Return Map");
             return;
         }
-        Debug.Log(((int)FlyGUI.init.myData.playerSelected).ToString());
+        Debug.Log(FlyGUI.init.myData.playerSelected.ToString());
         PlayerData myPlayer = FlyGUI.init.myPlayers[FlyGUI.init.myData.playerSelected];
         avatarImg.sprite = FlyGUI.init.getPlayerAvatarByID(myPlayer.playerAvatar);
         playerBorderIcon.sprite = FlyGUI.init.getCurrentPlayerIcon();
-        playerName.text = (string)myPlayer.playerName + " " + Localization.getLocalizedString("level") + ": " + myPlayer.playerLevel;
+        playerName.text = myPlayer.playerName + " " + Localization.getLocalizedString("level") + ": " + myPlayer.playerLevel;
         currentMap = FlyGUI.init.myData.selectedMap;
         // The skybox follows the saved map at once, but the clouds change only through SwitchSky.
         RenderSettings.skybox = maps[currentMap].mapMat;

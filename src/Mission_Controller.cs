@@ -61,7 +61,7 @@ public class Mission_Controller : MonoBehaviour
                 // template can be picked repeatedly. The slot gets a fresh quest made from it, so
                 // slots never share progress and the template stays unplayed.
                 int myQuestNum = Random.Range(0, questsInList.Length);
-                Quest currQuest = (Quest)questsInList[myQuestNum];
+                Quest currQuest = questsInList[myQuestNum];
                 myMissions.myQuests[i] = new Quest { myQType = currQuest.myQType, count = currQuest.count, reward = currQuest.reward };
                 myMissions.myQuests[i].active = true;
                 FlyGUI.init.SaveMissions();

@@ -102,7 +102,7 @@ public class PlayerFly_Controller : FlyUnit
         }
         if (curentShellCount > 32)
         {
-            ammoRenderer.material.mainTextureOffset = (Vector2)Vector3.zero;
+            ammoRenderer.material.mainTextureOffset = Vector3.zero;
         }
     }
     private void Awake()
@@ -287,7 +287,7 @@ public class PlayerFly_Controller : FlyUnit
         }
         curentShellCount = maxShellCount;
         myGUI.AddShootCount(curentShellCount, maxShellCount);
-        ammoRenderer.material.mainTextureOffset = (Vector2)Vector3.zero;
+        ammoRenderer.material.mainTextureOffset = Vector3.zero;
         reloading = false;
     }
 
@@ -485,7 +485,7 @@ public class PlayerFly_Controller : FlyUnit
             }
             Debug.Log("ReloadSpeed: " + reloadSpeed);
 
-            aimCam.farClipPlane = mainCam.farClipPlane = 110 + (int)myAcc.myStats[5];
+            aimCam.farClipPlane = mainCam.farClipPlane = 110 + myAcc.myStats[5];
 
             Debug.Log("See Distance: " + aimCam.farClipPlane);
 

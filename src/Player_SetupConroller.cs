@@ -39,7 +39,7 @@ public class Player_SetupConroller : MonoBehaviour
         }
         // Shows progress within the current level: 50 experience at level 2 fills 50/200 = 0.25.
         playerExpirienceImg.fillAmount = myPLData.playerExpirience / (float)(myPLData.playerLevel * 100);
-        playerExpirienceTxt.text = myPLData.playerExpirience + " / " + (int)(myPLData.playerLevel * 100);
+        playerExpirienceTxt.text = myPLData.playerExpirience + " / " + (myPLData.playerLevel * 100);
         FlyGUI.init.SavePlayers(FlyGUI.init.myData.playerSelected);
     }
     /// <summary>

@@ -49,7 +49,7 @@ public class QuestGUI_Controller : MonoBehaviour
     public void InProgress()
     {
         GetComponent<Animation>().Play("OpenNewQuest");
-        btnTxt.text = Localization.getLocalizedString("inprogress"); ;
+        btnTxt.text = Localization.getLocalizedString("inprogress");
         // The button is clickable only in the completed state.
         myBtn.interactable = false;
         myBtn.image.color = Color.gray;
