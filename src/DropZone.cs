@@ -46,12 +46,9 @@ public class DropZone : MonoBehaviour , IDropHandler,
             return;
         }
 
-        Draggable d = eventData.pointerDrag.GetComponent<Draggable>();
-
-
-        if (d != null)
+        if (dragged != null)
         {
-            d.placeHolderParent = this.transform;
+            dragged.placeHolderParent = this.transform;
         }
     }
 

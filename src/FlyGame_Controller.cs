@@ -157,14 +157,8 @@ public class FlyGame_Controller : MonoBehaviour
      /// Prints the three values in ascending order; with any two equal, no branch matches and only
      /// the input is printed.
      /// </summary>
-     void LogSortedOrder(int v1, int v2, int v3)
+     void LogSortedOrder(int a, int b, int c)
     {
-        int a, b, c;
-
-        a = v1;
-        b = v2;
-        c = v3;
-
         string txt = "Input: " + a + ", " + b + ", " + c;
 
         if (a < b && a < c)

@@ -76,7 +76,7 @@ public class WorldCanvas_Controller : MonoBehaviour {
         // Bars follow position every frame, while facing and labels change only once per second.
         for (int i = 0; i < myTanksTransforms.Count; i++)
         {
-            if (myTanksTransforms[i] != null && myTanksTransforms[i] != null)
+            if (myTanksTransforms[i] != null)
             {
                 myTanksTransforms[i].myHp.transform.position = myTanksTransforms[i].transform.position;
             }
