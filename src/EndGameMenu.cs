@@ -29,19 +29,19 @@ public class EndGameMenu : MonoBehaviour
     public void Activate(float _kill, float _dmgD, float _sCount, float _hCount)
     {
         koeffecient  = Mathf.Clamp(_dmgD / Mathf.Max(_sCount, 1), 0.1f, 10f); // Сила попадания чем больше тем сильнее громил
-        float koeff  = _hCount / Mathf.Max(_sCount, 1); // Точность чем больше тем точнее стрелял
-        float exp    = _kill * (koeffecient * 50) * koeff;
+        float accuracy = _hCount / Mathf.Max(_sCount, 1); // Точность чем больше тем точнее стрелял
+        float exp    = _kill * (koeffecient * 50) * accuracy;
 
         // Accuracy becomes a percentage for display only, after exp has been computed from the raw
         // ratio.
-        koeff       *= 100f;
+        accuracy    *= 100f;
         killCount    = _kill;
         Debug.Log("koeffecient" + koeffecient + " expAdd: " + exp + " shootCount = " + _sCount + "\n HitCount = " + _hCount);
 
-        StartCoroutine(AnimatePanel(exp, _kill, koeff));
+        StartCoroutine(AnimatePanel(exp, _kill, accuracy));
     }
 
-    IEnumerator AnimatePanel(float _exp, float _kC, float _accu)
+    IEnumerator AnimatePanel(float _exp, float _kills, float _accu)
     {
         Game_Data _data = FlyGUI.init.myData;
         PlayerData _player = FlyGUI.init.myPlayers[_data.playerSelected];
@@ -96,7 +96,7 @@ public class EndGameMenu : MonoBehaviour
         playerName.text      = _player.playerName + " " + Localization.getLocalizedString("level") + " - " + _player.playerLevel;
         playerExpName.text   = _player.playerExpirience + " / " + (_player.playerLevel * 100);
         
-        myEnemyes[0].PushInfo("x" + _kC.ToString("0"));
+        myEnemyes[0].PushInfo("x" + _kills.ToString("0"));
         
         yield return new WaitForSeconds(0.3f);
 
@@ -125,11 +125,11 @@ public class EndGameMenu : MonoBehaviour
 
         // Tween length is one second per gained level plus the remaining fraction, with a minimum
         // of one second.
-        float le = count + ostatok;
-        if (le < 1) 
-            le = 1;
+        float duration = count + ostatok;
+        if (duration < 1) 
+            duration = 1;
 
-        DOTween.To(() => fakeExp, x => fakeExp = x, expOst, le).OnUpdate(UpdateUI).OnComplete(UpdateUI);
+        DOTween.To(() => fakeExp, x => fakeExp = x, expOst, duration).OnUpdate(UpdateUI).OnComplete(UpdateUI);
 
 
         // Each gained level fills the bar fully over one second and then empties it, before the
@@ -168,11 +168,11 @@ public class EndGameMenu : MonoBehaviour
 
         Debug.Log("Add Money: " + money);
 
-        int Gold = (int)Random.Range(1f, killCount * Random.Range(0f, 1f));
-        rewardList.Add(Gold);
-        _data.gold += Gold;
+        int gold = (int)Random.Range(1f, killCount * Random.Range(0f, 1f));
+        rewardList.Add(gold);
+        _data.gold += gold;
 
-        Debug.Log("Add Gold: " + Gold);
+        Debug.Log("Add Gold: " + gold);
 
         if (_exp > 0)
         {

@@ -75,20 +75,20 @@ public class FlyGUI : MonoBehaviour
     {
         // Icon index is playerLevel / 5, clamped to 0–6: level 12 gives 2, level 40 gives 6. The
         // array needs at least seven icons.
-        int idd = myPlayers[myData.playerSelected].playerLevel / 5;
+        int iconId = myPlayers[myData.playerSelected].playerLevel / 5;
 
-        if (idd < 0)
+        if (iconId < 0)
         {
-            idd = 0;
+            iconId = 0;
         }
 
-        if (idd > 6)
+        if (iconId > 6)
         {
-            idd = 6;
+            iconId = 6;
         }
 
 
-        return playerLevelIcon[idd];
+        return playerLevelIcon[iconId];
     }
 
     /// <summary>
@@ -410,7 +410,7 @@ public class FlyGUI : MonoBehaviour
     {
         string destination = "/sdcard/com.Lanrinor.FlyBattle/player";
 
-        int ddd = 0;
+        int loadedCount = 0;
 
         myPlayers = new PlayerData[5];
 
@@ -425,16 +425,16 @@ public class FlyGUI : MonoBehaviour
 
                 Debug.Log("Player N:" + i + " Loaded");
 
-                ddd++;
+                loadedCount++;
             }
         }
 
         if (myData != null)
         {
-            myData.playersCount = ddd;
+            myData.playersCount = loadedCount;
         }
 
-        if (ddd == 0)
+        if (loadedCount == 0)
         {
             loadingText.gameObject.SetActive(false);
             gameBtn.SetActive(false);

@@ -130,9 +130,9 @@ public class FlyGame_Controller : MonoBehaviour
 
                 // A cloud stays visible only when the roll is below cloudyIntens. At 0.3, about
                 // 30% of recycled clouds show.
-                bool vis = (Random.Range(0f, 1f) >= cloudyIntens);
+                bool hidden = (Random.Range(0f, 1f) >= cloudyIntens);
 
-                if (vis)
+                if (hidden)
                 {
                     c.gameObject.SetActive(false);
                 }

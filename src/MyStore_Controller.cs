@@ -190,7 +190,7 @@ public class MyStore_Controller : MonoBehaviour
                 float count = 0;
                 // Reward size follows box size: 2 gifts give 1, 3 gifts give 1.5, 5 gifts give
                 // 2.5. A money gift from the largest box therefore gives 250 to 2500.
-                float rare = _g.Length / 2f;
+                float boxScale = _g.Length / 2f;
                 // Take the snapshot before adding, so the counter tween runs from the previous
                 // total to the new one.
                 oldMoney = FlyGUI.init.myData.money;
@@ -198,17 +198,17 @@ public class MyStore_Controller : MonoBehaviour
                 switch (_g[i].myItem.myCurrency)
                 {
                     case Item_Controller.BuyCurrency.MONEY:
-                        count = Random.Range(100f, 1000f) * rare;
+                        count = Random.Range(100f, 1000f) * boxScale;
                         myData.money += (int)count;
                         DOTween.To(() => { return oldMoney; }, x => { oldMoney = x; }, FlyGUI.init.myData.money, 2f).OnUpdate(() => UpdateUI()).OnComplete(() => UpdateUI());
                         break;
                     case Item_Controller.BuyCurrency.GOLD :
-                        count = Random.Range(1f, 2f) * rare;
+                        count = Random.Range(1f, 2f) * boxScale;
                         myData.gold += (int)count;
                         DOTween.To(() => { return oldGold; }, x => { oldGold  = x; }, FlyGUI.init.myData.gold, 2f).OnUpdate(() => UpdateUI()).OnComplete(() => UpdateUI());
                         break;
                     case Item_Controller.BuyCurrency.EXP:
-                        count = Random.Range(50f, 500f) * rare;
+                        count = Random.Range(50f, 500f) * boxScale;
                         PlayerData myPlayer = FlyGUI.init.myPlayers[FlyGUI.init.myData.playerSelected];
                         myPlayer.playerExpirience += (int)count;
 
@@ -226,7 +226,7 @@ public class MyStore_Controller : MonoBehaviour
                         FlyGUI.init.SavePlayers(FlyGUI.init.myData.playerSelected);
                         break;
                     case Item_Controller.BuyCurrency.SKILLPOINT:
-                        count = Random.Range(1f, 2f) * rare;
+                        count = Random.Range(1f, 2f) * boxScale;
                         PlayerData mySkillPoint = FlyGUI.init.myPlayers[FlyGUI.init.myData.playerSelected];
                         mySkillPoint.playerFreePoints += (int)count;
                         FlyGUI.init.playerDot.SetActive(true);

@@ -198,12 +198,12 @@ public class PlayerFly_Controller : FlyUnit
                 timerBot += Time.deltaTime;
                 if (timerBot > 2f)
                 {
-                    Enemy[] plCont = FindObjectsOfType<Enemy>();
-                    Debug.Log("Bot Find: " + plCont.Length + " Enemyes");
-                    if (plCont != null)
+                    Enemy[] enemies = FindObjectsOfType<Enemy>();
+                    Debug.Log("Bot Find: " + enemies.Length + " Enemyes");
+                    if (enemies != null)
                     {
-                        for (int i = 0; i < plCont.Length; i++)
-                            plCont[i].GetDmg(100f);
+                        for (int i = 0; i < enemies.Length; i++)
+                            enemies[i].GetDmg(100f);
                     }
                     timerBot = 0;
                 }

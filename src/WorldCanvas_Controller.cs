@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Singleton that keeps enemy health bars over their tanks, facing the camera, and starts or stops
+/// Singleton that keeps enemy health bars over their planes, facing the camera, and starts or stops
 /// their fire.
 /// </summary>
 public class WorldCanvas_Controller : MonoBehaviour {
@@ -15,7 +15,7 @@ public class WorldCanvas_Controller : MonoBehaviour {
 
     float delayTimer;
 
-    List<Enemy> myTanksTransforms = new List<Enemy>();
+    List<Enemy> myEnemies = new List<Enemy>();
 
     Transform camTransform;
     Transform playerTr;
@@ -33,38 +33,38 @@ public class WorldCanvas_Controller : MonoBehaviour {
 
     void Update()
     {
-        if (myTanksTransforms == null || myTanksTransforms.Count == 0)
+        if (myEnemies == null || myEnemies.Count == 0)
             return;
 
         // Runs about once per second, and the reset drops any time past the second.
         delayTimer += Time.deltaTime;
         if(delayTimer > 1)
         {
-            for (int i = 0; i < myTanksTransforms.Count; i++)
+            for (int i = 0; i < myEnemies.Count; i++)
             {
                 // Destroyed enemies stay listed and are skipped; only Reset empties the list.
-                if(myTanksTransforms[i] != null)
+                if(myEnemies[i] != null)
                 {
-                    myTanksTransforms[i].myHp.transform.LookAt(camTransform.position);
+                    myEnemies[i].myHp.transform.LookAt(camTransform.position);
 
-                    float dist = Vector3.Distance(myTanksTransforms[i].transform.position, playerTr.position);
-                    myTanksTransforms[i].myHp.distTxt.text = dist.ToString("0.0") + "m.";
+                    float dist = Vector3.Distance(myEnemies[i].transform.position, playerTr.position);
+                    myEnemies[i].myHp.distTxt.text = dist.ToString("0.0") + "m.";
 
-                    Vector3 dirToEnemy = playerTr.position - myTanksTransforms[i].transform.position;
-                    float angle = Vector3.Angle(dirToEnemy, myTanksTransforms[i].transform.forward);
+                    Vector3 dirToEnemy = playerTr.position - myEnemies[i].transform.position;
+                    float angle = Vector3.Angle(dirToEnemy, myEnemies[i].transform.forward);
 
                     // Enemies not in position, or destroyed, keep their last attack state.
-                    if (myTanksTransforms[i].onPosition && !myTanksTransforms[i].destroyed)
+                    if (myEnemies[i].onPosition && !myEnemies[i].destroyed)
                     {
-                        // The player weapon must be within 5 degrees of the tank's forward and
+                        // The player weapon must be within 5 degrees of the enemy's forward and
                         // inside shootDistance.
-                        if (angle < 5 && Vector3.Distance(myTanksTransforms[i].transform.position, playerTr.position) < myTanksTransforms[i].shootDistance)
+                        if (angle < 5 && Vector3.Distance(myEnemies[i].transform.position, playerTr.position) < myEnemies[i].shootDistance)
                         {
-                            myTanksTransforms[i].StartAttack();
+                            myEnemies[i].StartAttack();
                         }
                         else
                         {
-                            myTanksTransforms[i].StopAttack();
+                            myEnemies[i].StopAttack();
                         }
                     }
                     
@@ -74,16 +74,16 @@ public class WorldCanvas_Controller : MonoBehaviour {
         }
 
         // Bars follow position every frame, while facing and labels change only once per second.
-        for (int i = 0; i < myTanksTransforms.Count; i++)
+        for (int i = 0; i < myEnemies.Count; i++)
         {
-            if (myTanksTransforms[i] != null)
+            if (myEnemies[i] != null)
             {
-                myTanksTransforms[i].myHp.transform.position = myTanksTransforms[i].transform.position;
+                myEnemies[i].myHp.transform.position = myEnemies[i].transform.position;
             }
         }
     }
 
-    public void AddRepairIcon(GameObject _tank)
+    public void AddRepairIcon(GameObject _enemy)
     {
         GameObject img = FastPoolManager.GetPool(504).FastInstantiate();
         img.transform.LookAt(camTransform.position);
@@ -111,7 +111,7 @@ public class WorldCanvas_Controller : MonoBehaviour {
     {
         // Update reaches the bar through the enemy's myHp, so the caller must store the returned
         // HpGUI there.
-        myTanksTransforms.Add(_en);
+        myEnemies.Add(_en);
 
         GameObject hpLine = FastPoolManager.GetPool(500).FastInstantiate();
         hpLine.transform.LookAt(camTransform.position);
@@ -122,6 +122,6 @@ public class WorldCanvas_Controller : MonoBehaviour {
 
     public void Reset()
     {
-        myTanksTransforms.Clear();
+        myEnemies.Clear();
     }
 }
