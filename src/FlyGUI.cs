@@ -414,7 +414,7 @@ public class FlyGUI : MonoBehaviour
 
         myPlayers = new PlayerData[5];
 
-        for (int i = 0; i < 5; i++)
+        for (int i = 0; i < myPlayers.Length; i++)
         {
             if (File.Exists(destination + "_" + i + ".json"))
             {
