@@ -24,7 +24,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
             masked = value ^ key;
         }
 
-        // default(ObscuredInt) has key 0 and hidden 0, so it reads 0.
+        // default(ObscuredInt) has key 0 and masked 0, so it reads 0.
         private int Decrypt() => masked ^ key;
 
         public static implicit operator ObscuredInt(int value) => new ObscuredInt(value);
@@ -55,7 +55,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
             masked = (value ? TrueMask : 0) ^ key;
         }
 
-        // default(ObscuredBool) has key 0 and hidden 0, so it reads false.
+        // default(ObscuredBool) has key 0 and masked 0, so it reads false.
         private bool Decrypt() => (masked ^ key) != 0;
 
         public static implicit operator ObscuredBool(bool value) => new ObscuredBool(value);
