@@ -31,12 +31,12 @@ public class QuestGUI_Controller : MonoBehaviour
 
         // Float division, e.g. 3 / 5 gives a 0.6 fill; at or above 1 the quest is treated as
         // complete.
-        float temp = (float)_q.progress / (float)_q.count;
-        progressBarImg.fillAmount = temp;
+        float fill = (float)_q.progress / _q.count;
+        progressBarImg.fillAmount = fill;
 
         progressBarTxt.text = _q.progress + " / " + _q.count;
 
-        if (temp >= 1)
+        if (fill >= 1)
         {
             Complite();
         }
